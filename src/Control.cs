@@ -54,6 +54,9 @@ public class Control : MonoBehaviour
 
     private IEnumerator Start()
     {
+        // The toggles show the mute state before they are wired, so a click flips it once.
+        GameObject.Find("soundBtn").GetComponent<Toggle>().isOn = sound.stopsd;
+        GameObject.Find("musicBtn").GetComponent<Toggle>().isOn = music.stopms;
         GameObject.Find("soundBtn").GetComponent<Toggle>().onValueChanged.AddListener((b) => { sound.sd.StopSound(); });
         GameObject.Find("musicBtn").GetComponent<Toggle>().onValueChanged.AddListener((b) => { music.ms.StopMusic(); });
         if (SceneManager.GetActiveScene().name == "GameScene")
