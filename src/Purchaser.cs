@@ -92,7 +92,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
     {
-        // Coins a pack gives: 100, 300 and 1000.
         string id = args.purchasedProduct.definition.id;
         if (String.Equals(id, kProductIDCoins1, StringComparison.Ordinal))
         {

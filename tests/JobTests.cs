@@ -15,8 +15,6 @@ public class JobTests
 {
     static string Scene => SceneManager.GetActiveScene().name;
 
-    static bool Shown(string name) => GameObject.Find(name) != null;
-
     static float Yaw => Blocks.transform.eulerAngles.y;
 
     // The last open pair of the same tag, as a player would find it.

@@ -50,6 +50,8 @@ public static class Play
         return Run("click " + level, "wait 1.2");
     }
 
+    public static bool Shown(string name) => GameObject.Find(name) != null;
+
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     public static GameObject Blocks => Camera.main.GetComponent<Util>().Blocks;

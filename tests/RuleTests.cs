@@ -11,8 +11,6 @@ using static Play;
 /// </summary>
 public class RuleTests
 {
-    static bool Shown(string name) => GameObject.Find(name) != null;
-
     [Fact]
     public void FirstSaveUnlocksOneAndTwoThenTheNextLevelBelowSixtyOnce()
     {
