@@ -1,7 +1,5 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -17,7 +15,7 @@ public class JobTests
 
     static float Yaw => Blocks.transform.eulerAngles.y;
 
-    // The last open pair of the same tag, as a player would find it.
+    // An open pair of the same tag, as a player would find it.
     public static Cube[] OpenPair() => Cubes.Where(c => c.twoSidesOpen()).GroupBy(c => c.tag)
         .First(g => g.Count() == 2).ToArray();
 
