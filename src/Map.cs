@@ -93,13 +93,13 @@ public class Map : MonoBehaviour
             int newer = PlayerPrefs.GetInt("lastmax");
             if (newmax > newer)
             {
-                // Button index is level minus 1, so levelBtns[newmax] belongs to level newmax+1.
+                // Button index is level minus 1, so levelBtns[newmax - 1] belongs to level newmax.
                 // Its grandparent is a page whose name parses as the page index.
-                SetToggleOn(int.Parse(levelBtns[newmax].transform.parent.transform.parent.name));
+                SetToggleOn(int.Parse(levelBtns[newmax - 1].transform.parent.transform.parent.name));
             }
             else
             {
-                SetToggleOn(int.Parse(levelBtns[Control.level].transform.parent.transform.parent.name));
+                SetToggleOn(int.Parse(levelBtns[Control.level - 1].transform.parent.transform.parent.name));
             }
         }
         else

@@ -55,14 +55,13 @@ public class RuleTests
     public void MapUnlocksSavedLevelsOpensThePageAfterLastmaxAndSwitchesPagesWithinBounds()
     {
         Start();
-        PlayerPrefsX.SetIntArray("levels", new[] { 1, 2, 3, 13 });
+        PlayerPrefsX.SetIntArray("levels", new[] { 1, 2, 3, 24 });
         PlayerPrefs.SetInt("lastmax", 3);
         Run("wait 3", "call Menu.StartGame", "wait 0.6", "call SelectMode.ChooseMode 0", "wait 0.7");
-        Transform pages = GameObject.Find("levelList").transform;
-        int Page() => Enumerable.Range(0, 7).Single(i => pages.GetChild(i).gameObject.activeSelf);
+        int Page() => Enumerable.Range(0, 7).Single(i => GameObject.Find("levelList").transform.GetChild(i).gameObject.activeSelf);
         Assert.Equal(1, Page());
-        Assert.False(GameObject.Find("13").transform.GetChild(1).gameObject.activeSelf);
-        Assert.True(GameObject.Find("14").transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(GameObject.Find("24").transform.GetChild(1).gameObject.activeSelf);
+        Assert.True(GameObject.Find("23").transform.GetChild(1).gameObject.activeSelf);
 
         Run(Enumerable.Repeat("call Map.SwitchRight", 7).ToArray());
         Assert.Equal(6, Page());
@@ -72,6 +71,11 @@ public class RuleTests
         Assert.Equal(0, Page());
         Run("key Escape", "wait 0.5");
         Assert.Equal("MenuScene", SceneManager.GetActiveScene().name);
+
+        // Back from the last level, the map opens that level's page.
+        ToLevel(84);
+        Run("call setBtn.ExittoMap", "wait 0.6");
+        Assert.Equal(6, Page());
     }
 
     [Fact]
@@ -91,7 +95,7 @@ public class RuleTests
     {
         ToLevel(1);
         Camera.main.gameObject.AddComponent<SwipeManager>();
-        var swipes = new[] { ("swipe 300 0", Swipe.Right), ("swipe -300 0", Swipe.Left), ("swipe 100 300", Swipe.Up), ("swipe 0 -300", Swipe.Down), ("swipe 1 0", Swipe.None) };
+        var swipes = new[] { ("swipe 300 20", Swipe.Right), ("swipe -300 0", Swipe.Left), ("swipe 100 300", Swipe.Up), ("swipe 0 -300", Swipe.Down), ("swipe 1 0", Swipe.None) };
         foreach ((string swipe, Swipe direction) in swipes)
         {
             Run(swipe);
