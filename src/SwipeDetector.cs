@@ -31,8 +31,7 @@ public class SwipeDetector : MonoBehaviour
     private float desiredRot;
 
     /// <summary>
-    /// Each swipe adds rotSpeed * smoothDeltaTime; at 60 fps that is about 83 degrees, so the turn
-    /// size depends on frame rate.
+    /// Each swipe adds rotSpeed / 60, about 83 degrees at any frame rate.
     /// </summary>
     private float rotSpeed = 5000f;
 
@@ -171,12 +170,12 @@ public class SwipeDetector : MonoBehaviour
     {
         // Quaternion.Lerp takes the shorter arc, so a step over 180 degrees would turn the cluster
         // the other way.
-        desiredRot += rotSpeed * Time.smoothDeltaTime;
+        desiredRot += rotSpeed / 60f;
     }
 
     private void OnSwipeRight()
     {
-        desiredRot -= rotSpeed * Time.smoothDeltaTime;
+        desiredRot -= rotSpeed / 60f;
     }
 
     private void OnSwipeTop()

@@ -69,7 +69,7 @@ public class SwipeManager : MonoBehaviour
 
                 currentSwipe.Normalize();
 
-                if (currentSwipe.y > 0 && currentSwipe.x > -1f && currentSwipe.x < 1f)
+                if (currentSwipe.y > 0 && currentSwipe.x > -0.5f && currentSwipe.x < 0.5f)
                 {
                     swipeDirection = Swipe.Up;
                 }
@@ -81,15 +81,15 @@ public class SwipeManager : MonoBehaviour
                 {
                     swipeDirection = Swipe.Left;
 
-                    // At 60 fps this step is about 133 degrees; past 180 the shorter-arc Lerp
-                    // would turn the other way.
-                    desiredRot += rotSpeed * Time.smoothDeltaTime;
+                    // A fixed step of about 133 degrees at any frame rate; past 180 the shorter-arc
+                    // Lerp would turn the other way.
+                    desiredRot += rotSpeed / 60f;
                 }
                 else if (currentSwipe.x > 0 && currentSwipe.y > -0.5f && currentSwipe.y < 0.5f)
                 {
                     swipeDirection = Swipe.Right;
 
-                    desiredRot -= rotSpeed * Time.smoothDeltaTime;
+                    desiredRot -= rotSpeed / 60f;
                 }
             }
         }
@@ -121,7 +121,7 @@ public class SwipeManager : MonoBehaviour
 
                 currentSwipe.Normalize();
 
-                if (currentSwipe.y > 0 && currentSwipe.x > -1f && currentSwipe.x < 1f)
+                if (currentSwipe.y > 0 && currentSwipe.x > -0.5f && currentSwipe.x < 0.5f)
                 {
                     swipeDirection = Swipe.Up;
                 }
@@ -133,13 +133,13 @@ public class SwipeManager : MonoBehaviour
                 {
                     swipeDirection = Swipe.Left;
 
-                    desiredRot += rotSpeed * Time.smoothDeltaTime;
+                    desiredRot += rotSpeed / 60f;
                 }
                 else if (currentSwipe.x > 0 && currentSwipe.y > -0.5f && currentSwipe.y < 0.5f)
                 {
                     swipeDirection = Swipe.Right;
 
-                    desiredRot -= rotSpeed * Time.smoothDeltaTime;
+                    desiredRot -= rotSpeed / 60f;
                 }
             }
         }
