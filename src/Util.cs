@@ -175,9 +175,19 @@ public class Util : MonoBehaviour
                 }
             }
 
-            // Precondition: at least one open matching pair exists, or indexing hobjs throws.
+            // With no open matching pair, as during the shuffle spin, the spent hint is given back.
+            if (hobjs.Count == 0)
+            {
+                Control.hint++;
+                Control.control.SetHintText();
+                PlayerPrefs.SetInt("hint", Control.hint);
+                PlayerPrefs.Save();
+                yield break;
+            }
+
             GameObject o1 = hobjs[0];
-            GameObject o2 = new GameObject();
+            // Each pair is in hobjs in both orders, so the loop below always sets o2.
+            GameObject o2 = null;
 
             foreach (GameObject i in hobjs)
             {

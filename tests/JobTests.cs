@@ -140,7 +140,7 @@ public class JobTests
     }
 
     [Fact]
-    public void NoOpenPairLeftShufflesTheCluster()
+    public void NoOpenPairLeftShufflesTheClusterAndKeepsAHintAskedMeanwhile()
     {
         ToLevel(1);
         Cube[] pair = OpenPair();
@@ -148,7 +148,8 @@ public class JobTests
         for (int i = 0; i < rest.Length; i++) rest[i].gameObject.tag = "Single" + i;
         Vector3[] before = rest.Select(c => c.transform.localPosition).ToArray();
         Assert.Contains("[sound] shufflesd", Match(pair));
-        Run("wait 0.3");
+        Run("call Util.Hints", "wait 0.3");
+        Assert.Equal("5", Text("hintText"));
         Assert.True(Shown("shuffleText"));
         Run("wait 1.8");
         Assert.False(Shown("shuffleText"));
