@@ -105,7 +105,8 @@ public class Control : MonoBehaviour
     public void SetScores(string c)
     {
         StartCoroutine(ScoreEffects(c));
-        // This runs right away, before ScoreEffects finishes its 0.7 second wait.
+        // This runs right away, before ScoreEffects finishes its 0.7 second wait; score and bonus
+        // are already counted then.
         CheckWin();
     }
 
@@ -120,41 +121,41 @@ public class Control : MonoBehaviour
             if (Random.value > 0.9f)
             {
                 score += 40;
+                bonus += 20;
                 x3coins.SetActive(true);
                 yield return new WaitForSeconds(0.7f);
                 x3coins.SetActive(false);
                 coin += 3;
                 PlayerPrefs.SetInt("coin", coin);
-                bonus += 20;
             }
             else if (Random.value < 0.1f)
             {
                 score += 40;
+                bonus += 20;
                 x3hints.SetActive(true);
                 yield return new WaitForSeconds(0.7f);
                 x3hints.SetActive(false);
                 hint += 3;
                 PlayerPrefs.SetInt("hint", hint);
                 SetHintText();
-                bonus += 20;
             }
             else if (Random.value >= 0.1f && Random.value < 0.2f)
             {
                 score += 40;
+                bonus += 40;
                 x1min.SetActive(true);
                 yield return new WaitForSeconds(0.7f);
                 x1min.SetActive(false);
                 time += 60;
                 SetTimeText(time);
-                bonus += 40;
             }
             else
             {
                 score += 40;
+                bonus += 20;
                 x2combo.SetActive(true);
                 yield return new WaitForSeconds(0.7f);
                 x2combo.SetActive(false);
-                bonus += 20;
             }
             sound.sd.PlayTextSd();
         }

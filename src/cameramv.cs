@@ -37,8 +37,8 @@ public class cameramv : MonoBehaviour {
 
 		if (flag){
 			// The camera orbits only after the drag has moved more than 2 world units from the
-			// press point; smaller drags leave it still.
-			if (distance > 2.0f){
+			// press point; smaller drags leave it still. Blocks is unset until the first frame ends.
+			if (distance > 2.0f && Blocks){
                 transform.RotateAround(Blocks.transform.position, Vector3.up, Input.GetAxis("Mouse X") * speed);
 			}
 			if (transform.position == target_position){
