@@ -254,7 +254,7 @@ public class Control : MonoBehaviour
         }
     }
 
-    public void DesTroyHints()
+    public void DestroyHints()
     {
         if (control.stars.Count > 0)
         {

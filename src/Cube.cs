@@ -79,7 +79,7 @@ public class Cube : MonoBehaviour
             Destroy(first.gameObject);
             Destroy(gameObject);
             Control.control.matches--;
-            Control.control.DesTroyHints();
+            Control.control.DestroyHints();
             Control.control.SetScores(tag);
             util.CheckNoMatches();
         }

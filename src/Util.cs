@@ -153,7 +153,7 @@ public class Util : MonoBehaviour
     IEnumerator GetHints()
     {
         // Removes stars from an earlier hint before adding new ones.
-        Control.control.DesTroyHints();
+        Control.control.DestroyHints();
 
         yield return new WaitForSeconds(0.3f);
 
@@ -204,7 +204,7 @@ public class Util : MonoBehaviour
 
             GameObject star2 = Instantiate(star, o2.transform);
 
-            // The stars are registered after one frame; DesTroyHints clears through this list.
+            // The stars are registered after one frame; DestroyHints clears through this list.
             yield return new WaitForEndOfFrame();
 
             /// add gameobject to list for fast deleting
