@@ -38,9 +38,9 @@ public class Util : MonoBehaviour
     {
         // gamemode 1 selects listTextureVegateble; any other value, including 0 when unset,
         // selects listTexturePokemon.
-        int x = PlayerPrefs.GetInt("gamemode");
+        int gameMode = PlayerPrefs.GetInt("gamemode");
 
-        if (x == 1)
+        if (gameMode == 1)
         {
             // Both texture arrays must be at least as long as listMaterialBlock; these are shared
             // materials, so every cube using one changes.
@@ -84,22 +84,22 @@ public class Util : MonoBehaviour
         {
             listtrans.Add(child);
         }
-        Transform[] lists = listtrans.ToArray();
+        Transform[] children = listtrans.ToArray();
         // Sorting random byte keys with the transforms as items shuffles the transforms.
-        byte[] brr = new byte[lists.Length];
-        rand.NextBytes(brr);
-        System.Array.Sort(brr, lists);
+        byte[] keys = new byte[children.Length];
+        rand.NextBytes(keys);
+        System.Array.Sort(keys, children);
 
         // split array into two list
-        for (int i = 0; i < lists.Length / 2; i++)
+        for (int i = 0; i < children.Length / 2; i++)
         {
-            list1.Add(lists[i].gameObject);
+            list1.Add(children[i].gameObject);
         }
-        for (int i = 0; i < lists.Length; i++)
+        for (int i = 0; i < children.Length; i++)
         {
-            if (!list1.Contains(lists[i].gameObject))
+            if (!list1.Contains(children[i].gameObject))
             {
-                list2.Add(lists[i].gameObject);
+                list2.Add(children[i].gameObject);
             }
         }
 
@@ -117,11 +117,11 @@ public class Util : MonoBehaviour
                 // keeps its place.
                 if (System.Array.IndexOf(list1.ToArray(), a) == System.Array.IndexOf(list2.ToArray(), b))
                 {
-                    Vector3 GoTransformA = a.transform.localPosition;
-                    Vector3 GoTransformB = b.transform.localPosition;
+                    Vector3 positionA = a.transform.localPosition;
+                    Vector3 positionB = b.transform.localPosition;
 
-                    a.transform.localPosition = GoTransformB;
-                    b.transform.localPosition = GoTransformA;
+                    a.transform.localPosition = positionB;
+                    b.transform.localPosition = positionA;
                 }
             }
         }
@@ -218,7 +218,7 @@ public class Util : MonoBehaviour
     /// </summary>
     public void CheckNoMatches()
     {
-        List<GameObject> l = new List<GameObject>();
+        List<GameObject> pairs = new List<GameObject>();
 
         if (Blocks.transform.childCount > 0)
         {
@@ -228,13 +228,13 @@ public class Util : MonoBehaviour
                 {
                     if (t1 != t2 && t1.GetComponent<Cube>().twoSidesOpen() && t2.GetComponent<Cube>().twoSidesOpen() && t1.tag == t2.tag)
                     {
-                        l.Add(t1.gameObject);
-                        l.Add(t2.gameObject);
+                        pairs.Add(t1.gameObject);
+                        pairs.Add(t2.gameObject);
                     }
                 }
             }
 
-            if (l.Count <= 0)
+            if (pairs.Count <= 0)
             {
                 StartCoroutine(ShufflePositions());
             }
