@@ -31,12 +31,12 @@ public class Map : MonoBehaviour
                 // A missing gamemode key reads as 0, so the default button is used.
                 if(gameMode == 1)
                 {
-                    GameObject lvl = Instantiate(levelbtnVega, levelList.transform.GetChild(i).GetChild(0).transform);
+                    GameObject lvl = Instantiate(levelbtnVega, levelList.transform.GetChild(i).GetChild(0));
                     levelBtns.Add(lvl);
                 }
                 else
                 {
-                    GameObject lvl = Instantiate(levelBtn, levelList.transform.GetChild(i).GetChild(0).transform);
+                    GameObject lvl = Instantiate(levelBtn, levelList.transform.GetChild(i).GetChild(0));
                     levelBtns.Add(lvl);
                 }
                 
@@ -90,16 +90,16 @@ public class Map : MonoBehaviour
 
         if (PlayerPrefs.HasKey("lastmax"))
         {
-            int newer = PlayerPrefs.GetInt("lastmax");
-            if (newmax > newer)
+            int lastmax = PlayerPrefs.GetInt("lastmax");
+            if (newmax > lastmax)
             {
                 // Button index is level minus 1, so levelBtns[newmax - 1] belongs to level newmax.
                 // Its grandparent is a page whose name parses as the page index.
-                SetToggleOn(int.Parse(levelBtns[newmax - 1].transform.parent.transform.parent.name));
+                SetToggleOn(int.Parse(levelBtns[newmax - 1].transform.parent.parent.name));
             }
             else
             {
-                SetToggleOn(int.Parse(levelBtns[Control.level - 1].transform.parent.transform.parent.name));
+                SetToggleOn(int.Parse(levelBtns[Control.level - 1].transform.parent.parent.name));
             }
         }
         else
@@ -126,7 +126,6 @@ public class Map : MonoBehaviour
             if (t.isOn)
             {
                 tglON = t;
-                tglON.name = t.name;
             }
         }
         // Page names are indices: left stops at 0 and right stops at 6, which gives seven pages.
@@ -145,7 +144,6 @@ public class Map : MonoBehaviour
             if (t.isOn)
             {
                 tglON = t;
-                tglON.name = t.name;
             }
         }
 
