@@ -25,11 +25,10 @@ public class Menu : MonoBehaviour {
     public void StartGame()
     {
         sound.sd.PlayPlaySd();
-        string SceneName = "SelectMode";
-        StartCoroutine(GotoStates(SceneName));
+        StartCoroutine(GotoScene("SelectMode"));
     }
 
-    IEnumerator GotoStates(string name)
+    IEnumerator GotoScene(string name)
     {
         // The half-second wait lets the play sound start before the scene change replaces this
         // menu.
