@@ -102,21 +102,21 @@ public class Control : MonoBehaviour
         hintText.text = hint.ToString();
     }
 
-    public void SetScores(string c)
+    public void SetScores(string blockTag)
     {
-        StartCoroutine(ScoreEffects(c));
+        StartCoroutine(ScoreEffects(blockTag));
         // This runs right away, before ScoreEffects finishes its 0.7 second wait; score and bonus
         // are already counted then.
         CheckWin();
     }
 
 
-    private IEnumerator ScoreEffects(string c)
+    private IEnumerator ScoreEffects(string blockTag)
     {
         sound.sd.PlayScoreSd();
         // Each Random.value is a new draw, so the odds are about 10% coins, 9% hints, 14.6% extra
         // minute and 66.4% combo.
-        if (c == "BlockG")
+        if (blockTag == "BlockG")
         {
             if (Random.value > 0.9f)
             {
