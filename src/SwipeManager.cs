@@ -59,7 +59,7 @@ public class SwipeManager : MonoBehaviour
             if (t.phase == TouchPhase.Ended)
             {
                 secondPressPos = new Vector2(t.position.x, t.position.y);
-                currentSwipe = new Vector3(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
+                currentSwipe = new Vector2(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
 
                 if (currentSwipe.magnitude < minSwipeLength)
                 {
@@ -111,7 +111,7 @@ public class SwipeManager : MonoBehaviour
             if (Input.GetMouseButtonUp(0))
             {
                 secondClickPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                currentSwipe = new Vector3(secondClickPos.x - firstClickPos.x, secondClickPos.y - firstClickPos.y);
+                currentSwipe = new Vector2(secondClickPos.x - firstClickPos.x, secondClickPos.y - firstClickPos.y);
 
                 if (currentSwipe.magnitude < minSwipeLength)
                 {
